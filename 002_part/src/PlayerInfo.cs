@@ -1,0 +1,8 @@
+/// <summary>
+/// The player's counts for the level.
+/// </summary>
+public class PlayerInfo {
+
+	// Counted by each respawn.
+	public static int levelDeaths;
+}
