@@ -18,14 +18,11 @@ public class ExplodePlayer : MonoBehaviour {
 			return;
 		}
 
-		// Set before the check, so a missing character leaves the flag set and blocks every later
-		// explosion.
-		exploded = true;
-
 		if (!CheckEnabled()) {
 			Debug.LogWarning("character null");
 			return;
 		}
+		exploded = true;
 		StartCoroutine(Delay());
 	}
 
