@@ -45,9 +45,6 @@ namespace RootMotion.Demos {
 	/// here, the host moves the character.
 	/// </summary>
 	public class UserControlThirdPerson : MonoBehaviour {
-		/// <summary>
-		/// What the control asks of the character.
-		/// </summary>
 		public struct State {
 			public Vector3 move;
 		}
@@ -65,14 +62,8 @@ namespace RootMotion.Dynamics {
 	/// Stand-in for the puppet's master: its state, its mode and the animator it follows.
 	/// </summary>
 	public class PuppetMaster : MonoBehaviour {
-		/// <summary>
-		/// The puppet's state.
-		/// </summary>
 		public enum State { Alive }
 
-		/// <summary>
-		/// How the puppet is simulated.
-		/// </summary>
 		public enum Mode { Active, Kinematic }
 
 		public State state;
@@ -86,9 +77,7 @@ namespace RootMotion.Dynamics {
 	public class BehaviourPuppet : MonoBehaviour {
 		public PuppetMaster puppetMaster;
 
-		/// <summary>
-		/// Puts the target animator's object at the pose.
-		/// </summary>
+		// Puts the target animator's object at the pose.
 		public void Reset (Vector3 position, Quaternion rotation) {
 			puppetMaster.targetAnimator.transform.position = position;
 			puppetMaster.targetAnimator.transform.rotation = rotation;
@@ -105,9 +94,6 @@ namespace Lean.Touch {
 }
 
 namespace TouchControlsKit {
-	/// <summary>
-	/// A button's events.
-	/// </summary>
 	public enum EActionEvent { Click }
 
 	/// <summary>
@@ -120,9 +106,7 @@ namespace TouchControlsKit {
 			return clicks.TryGetValue(actionName, out var frame) && frame == Time.frameCount;
 		}
 
-		/// <summary>
-		/// Host: the button reads clicked during the next frame.
-		/// </summary>
+		// Host: the button reads clicked during the next frame.
 		public static void Click (string actionName) {
 			clicks[actionName] = Time.frameCount + 1;
 		}

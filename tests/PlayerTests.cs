@@ -67,13 +67,19 @@ public class PlayerTests {
 		zone.gameObject.SendMessage("OnTriggerEnter", other);
 	}
 
+	static Collider Thing (string name, string tag) {
+		var go = Host.Make(name);
+		go.tag = tag;
+		go.SetActive(true);
+		return go.AddComponent<BoxCollider>();
+	}
+
 	[Fact]
 	public void KillZoneExplodesThePlayerAndCounts () {
 		Enter(bodyCollider);
-		Assert.Null(GameObject.Find("Body pieces"));
 		PlayerLoop.Frame();
 
-		Host.Near(new Vector3(0, 0, 10), GameObject.Find("Body pieces").transform.position);
+		Assert.NotNull(GameObject.Find("Body pieces"));
 		Assert.Equal(1, increment.value);
 		Assert.Equal(1, zoneEvents);
 	}
@@ -92,26 +98,18 @@ public class PlayerTests {
 
 		zone.useTags = true;
 		zone.tags = new[] { "Crate" };
-		var crate = Host.Make("Crate");
-		crate.tag = "Crate";
-		crate.AddComponent<MeshExploder>();
-		crate.AddComponent<ExplodeSomething>();
-		var rock = Host.Make("Rock");
-		rock.tag = "Rock";
-		crate.SetActive(true);
-		rock.SetActive(true);
-		Enter(rock.AddComponent<BoxCollider>());
+		var crate = Thing("Crate", "Crate");
+		crate.gameObject.AddComponent<MeshExploder>();
+		crate.gameObject.AddComponent<ExplodeSomething>();
+		Enter(Thing("Rock", "Rock"));
 		Assert.Equal(1, zoneEvents);
-		Enter(crate.AddComponent<BoxCollider>());
-		Assert.False(crate.activeSelf);
+		Enter(crate);
+		Assert.False(crate.gameObject.activeSelf);
 		Assert.NotNull(GameObject.Find("Crate pieces"));
 		Assert.Equal(2, zoneEvents);
 
 		zone.SetDisable(false);
-		var ghost = Host.Make("Ghost");
-		ghost.tag = "Player";
-		ghost.SetActive(true);
-		Assert.Contains("Warning: there are no ExplodePlayer script on Ghost", Host.Log(() => Enter(ghost.AddComponent<BoxCollider>())));
+		Assert.Contains("Warning: there are no ExplodePlayer script on Ghost", Host.Log(() => Enter(Thing("Ghost", "Player"))));
 		Assert.Equal(1, increment.value);
 	}
 
@@ -121,7 +119,7 @@ public class PlayerTests {
 		Assert.Null(GameObject.Find("Body pieces"));
 		PlayerLoop.Frame();
 
-		Assert.NotNull(GameObject.Find("Body pieces"));
+		Host.Near(new Vector3(0, 0, 10), GameObject.Find("Body pieces").transform.position);
 		Assert.Null(GameObject.Find("Spare pieces"));
 		Assert.Equal(pool.transform, rig.transform.parent);
 	}
@@ -151,7 +149,6 @@ public class PlayerTests {
 		Assert.Null(rig.transform.parent);
 		Host.Near(new Vector3(5, 0, 0), character.transform.position);
 		Host.Near(new Vector3(0, 90, 0), character.transform.rotation.eulerAngles);
-		Assert.Equal(reset.respawnState, master.state);
 		Assert.Equal(PuppetMaster.Mode.Active, master.mode);
 		Assert.True(anim.GetCurrentAnimatorStateInfo(0).IsName("Idle"));
 		Assert.Equal(1, respawnEvents);

@@ -29,9 +29,7 @@ namespace UnityEngine {
 			set { localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value; }
 		}
 
-		/// <summary>
-		/// Setting it keeps the world pose.
-		/// </summary>
+		// Setting it keeps the world pose.
 		public Transform parent {
 			get { return parentTransform; }
 			set {
@@ -125,9 +123,7 @@ namespace UnityEngine {
 			next = null;
 		}
 
-		/// <summary>
-		/// In transition until the seconds pass, then in the new state.
-		/// </summary>
+		// In transition until the seconds pass, then in the new state.
 		public void CrossFadeInFixedTime (string stateName, float fixedTransitionDuration) {
 			next = stateName;
 			transitionEnd = Time.now + fixedTransitionDuration;

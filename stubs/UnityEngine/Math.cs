@@ -87,9 +87,7 @@ namespace UnityEngine {
 			return new Quaternion(a.x * s, a.y * s, a.z * s, (float)Math.Cos(half));
 		}
 
-		/// <summary>
-		/// Rotates about z, then x, then y.
-		/// </summary>
+		// Rotates about z, then x, then y.
 		public static Quaternion Euler (float x, float y, float z) {
 			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 		}
@@ -102,9 +100,7 @@ namespace UnityEngine {
 			return new Quaternion(-q.x, -q.y, -q.z, q.w);
 		}
 
-		/// <summary>
-		/// The angles that Euler turns back into this rotation, each in 0..360.
-		/// </summary>
+		// The angles that Euler turns back into this rotation, each in 0..360.
 		public Vector3 eulerAngles {
 			get {
 				var m12 = 2 * (y * z - w * x);
@@ -149,13 +145,14 @@ namespace UnityEngine {
 	public class AnimationCurve {
 		public Keyframe[] keys;
 
+		public AnimationCurve () : this(new Keyframe[0]) {
+		}
+
 		public AnimationCurve (params Keyframe[] keys) {
 			this.keys = keys;
 		}
 
-		/// <summary>
-		/// The number of keys, as in the engine.
-		/// </summary>
+		// The number of keys, as in the engine.
 		public int length { get { return keys.Length; } }
 
 		public float Evaluate (float time) {
@@ -186,13 +183,7 @@ namespace UnityEngine {
 		public int value;
 	}
 
-	/// <summary>
-	/// The space a rotation is about.
-	/// </summary>
 	public enum Space { World, Self }
 
-	/// <summary>
-	/// The keys the scripts read.
-	/// </summary>
 	public enum KeyCode { Mouse0 = 323 }
 }
