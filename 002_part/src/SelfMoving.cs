@@ -36,6 +36,9 @@ public class SelfMoving : MonoBehaviour {
 
 	private void OnDisable () {
 		disabled = true;
+		// Deactivation ends the run's coroutine, so the next enable starts it over.
+		corRun = false;
+		time = 0;
 	}
 
 	private void Update () {
