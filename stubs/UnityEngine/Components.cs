@@ -188,16 +188,22 @@ namespace UnityEngine {
 			return JsonConvert.DeserializeObject<T>(json, settings);
 		}
 
+		// The fields the engine's serializer takes: public ones and [SerializeField] private ones,
+		// the base types' included.
+		internal static IEnumerable<FieldInfo> SerializedFields (Type type) {
+			for (var t = type; t != null; t = t.BaseType) {
+				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if (f.IsPublic || f.IsDefined(typeof(SerializeField))) yield return f;
+				}
+			}
+		}
+
 		/// <summary>
 		/// Picks the fields the engine's serializer takes.
 		/// </summary>
 		class FieldResolver : DefaultContractResolver {
 			protected override List<MemberInfo> GetSerializableMembers (Type objectType) {
-				var fields = new List<MemberInfo>();
-				for (var t = objectType; t != null; t = t.BaseType) {
-					fields.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField))));
-				}
-				return fields;
+				return SerializedFields(objectType).ToList<MemberInfo>();
 			}
 
 			protected override JsonProperty CreateProperty (MemberInfo member, MemberSerialization memberSerialization) {
