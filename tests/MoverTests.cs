@@ -49,7 +49,6 @@ public class MoverTests {
 		Host.Make("Only", lone.targetsParent);
 		var ai = Add<UserControlAI>(Vector3.zero);
 		ai.havePatroul = true;
-		ai.AI_stopDistance = 1;
 		ai.targetsParent = Host.Make("Points").transform;
 		Host.Make("First", ai.targetsParent).transform.position = new Vector3(0, 0, 5);
 		Host.Make("Second", ai.targetsParent).transform.position = new Vector3(5, 0, 5);

@@ -9,7 +9,7 @@ namespace RootMotion.Demos {
         public Transform moveTarget;
         public bool havePatroul = false;
         public Transform targetsParent;
-        public float AI_stopDistance = 0;
+        public float AI_stopDistance = 1;
         private Transform[] points;
         private int curPointId = 0;
         // Properties
