@@ -126,6 +126,11 @@ public class MoverTests {
 		mover.MoveTo();
 		Host.Frames(55);
 		Host.Near(new Vector3(7, 4, 0), mover.transform.position);
+
+		mover.vector3Pos = false;
+		mover.MoveTo();
+		Host.Frames(55);
+		Host.Near(target.position, mover.transform.position);
 	}
 
 	[Fact]

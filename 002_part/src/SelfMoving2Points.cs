@@ -46,7 +46,7 @@ public class SelfMoving2Points : MonoBehaviour {
 	IEnumerator Move () {
 		if (!vector3Pos) {
 			// The target transform is read once, so a target that moves later is not followed.
-			endPos = endPosT.position;
+			endPos = localSpace ? transform.parent.InverseTransformPoint(endPosT.position) : endPosT.position;
 		}
 
 		float _timer = 0;

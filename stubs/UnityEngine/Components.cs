@@ -57,6 +57,10 @@ namespace UnityEngine {
 			rotation = relativeTo == Space.World ? q * rotation : rotation * q;
 		}
 
+		public Vector3 InverseTransformPoint (Vector3 position) {
+			return Quaternion.Inverse(rotation) * (position - this.position);
+		}
+
 		public IEnumerator GetEnumerator () {
 			return children.ToList().GetEnumerator();
 		}
