@@ -145,7 +145,7 @@ public class MoverTests {
 		rocker.gameObject.SetActive(true);
 		spinner.gameObject.SetActive(true);
 		Host.Frames(50);
-		Host.Near(new Vector3(0, 50, 0), rocker.transform.rotation.eulerAngles);
+		Host.Near(new Vector3(0, 41.36f, 0), rocker.transform.rotation.eulerAngles);
 		Host.Near(new Vector3(0, 90, 0), spinner.transform.rotation.eulerAngles);
 
 		spinner.SetDisabled(true);

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -36,9 +37,9 @@ public class SelfRotating : MonoBehaviour {
 
 		// The curves are added to the start Euler angles, so key values are degrees.
 		if (returnAtStart) {
-			transform.rotation = Quaternion.Euler(startRot.x + moveX.Evaluate(time % moveX.length), 
-				startRot.y + moveY.Evaluate(time % moveY.length),
-				startRot.z + moveZ.Evaluate(time % moveZ.length));
+			transform.rotation = Quaternion.Euler(startRot.x + moveX.Evaluate(time % moveX.keys.LastOrDefault().time), 
+				startRot.y + moveY.Evaluate(time % moveY.keys.LastOrDefault().time),
+				startRot.z + moveZ.Evaluate(time % moveZ.keys.LastOrDefault().time));
 		}
 		else {
 			if (x) {
