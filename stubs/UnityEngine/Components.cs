@@ -21,7 +21,7 @@ namespace UnityEngine {
 
 		public Vector3 position {
 			get { return parent == null ? localPosition : parent.position + parent.rotation * localPosition; }
-			set { localPosition = parent == null ? value : Quaternion.Inverse(parent.rotation) * (value - parent.position); }
+			set { localPosition = parent == null ? value : parent.InverseTransformPoint(value); }
 		}
 
 		public Quaternion rotation {
