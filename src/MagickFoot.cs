@@ -36,7 +36,7 @@ public class MagickFoot : MonoBehaviour {
 		// One extra slot at the end holds the root part's rotation.
 		footPartsStartRot = new Quaternion[movableParts.Length + 1];
 		for (int i = 0; i < movableParts.Length; i++) {
-			GameObject _tmp = movableParts[i].gameObject;
+			GameObject _tmp = movableParts[i];
 			footPartsStartPos[i] = _tmp.transform.localPosition;
 			footPartsStartRot[i] = _tmp.transform.localRotation;
 		}
@@ -54,8 +54,6 @@ public class MagickFoot : MonoBehaviour {
 	private void OnEnable () {
 		// The drag is measured from wherever the pointer is when the foot is enabled.
 		firstClick = Input.mousePosition;
-		foreach (var item in movableParts) {
-		}
 		forced = false;
 	}
 
@@ -68,7 +66,7 @@ public class MagickFoot : MonoBehaviour {
 			item.GetComponent<Rigidbody>().isKinematic = true;
 		}
 		for (int i = 0; i < movableParts.Length; i++) {
-			GameObject _tmp = movableParts[i].gameObject;
+			GameObject _tmp = movableParts[i];
 			_tmp.transform.localPosition = footPartsStartPos[i];
 			_tmp.transform.localRotation = footPartsStartRot[i];
 		}
