@@ -58,14 +58,14 @@ public class Level {
 			count = 3;
 		}
 
-		var z = 0;
+		var setCount = 0;
 
 		for (int i = 0; i < tasks.Length; i++) {
 			if (tasks[i]) {
-				z++;
+				setCount++;
 			}
 		}
-		if (count <= z) {
+		if (count <= setCount) {
 			return;
 		}
 		else {

@@ -45,7 +45,7 @@ namespace RootMotion.Demos {
                 CalculatePath();
             }
 
-            float s = walkByDefault ? 0.5f: 1f;
+            float speed = walkByDefault ? 0.5f: 1f;
 
             Vector3 dir = moveTarget.position - transform.position;
             // Ignore height so only horizontal distance counts.
@@ -55,7 +55,7 @@ namespace RootMotion.Demos {
             // beyond stoppingDistance * stoppingThreshold, e.g. 0.5 * 1.5 = 0.75, so the character
             // does not jitter at the edge.
             float stopping = state.move != Vector3.zero ? stoppingDistance : stoppingDistance * stoppingThreshold;
-            state.move = dir.magnitude > stopping ? dir.normalized * s : Vector3.zero; // stop when near target
+            state.move = dir.magnitude > stopping ? dir.normalized * speed : Vector3.zero; // stop when near target
         }
 
         void CalculatePath()
