@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 5 and 6: the magic foot and the elevator.
+/// The magic foot and the elevator.
 /// </summary>
 public class FootAndElevatorTests {
 

@@ -3,7 +3,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Job 1: level data saved as JSON, and the Level rules.
+/// Level data saved as JSON, and the Level rules.
 /// </summary>
 public class LevelDataTests {
 

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 7 to 14: the AI control, the movers, the timer and the first start.
+/// The AI control, the movers, the timer and the first start.
 /// </summary>
 public class MoverTests {
 

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 2, 3 and 4: the kill zone, the player's explosion and the respawn, on a player rig.
+/// The kill zone, the player's explosion and the respawn, on a player rig.
 /// </summary>
 public class PlayerTests {
 
